@@ -1,0 +1,14 @@
+// Stand-in for the EncryptedPlayerPrefs utility: the same calls, kept through PlayerPrefs as they
+// are, with no cipher.
+using UnityEngine;
+
+public static class EncryptedPlayerPrefs
+{
+	public static bool HasKey(string key) { return PlayerPrefs.HasKey(key); }
+	public static int GetInt(string key, int defaultValue) { return PlayerPrefs.GetInt(key, defaultValue); }
+	public static float GetFloat(string key, float defaultValue) { return PlayerPrefs.GetFloat(key, defaultValue); }
+	public static string GetString(string key, string defaultValue) { return PlayerPrefs.GetString(key, defaultValue); }
+	public static void SetInt(string key, int value) { PlayerPrefs.SetInt(key, value); }
+	public static void SetFloat(string key, float value) { PlayerPrefs.SetFloat(key, value); }
+	public static void SetString(string key, string value) { PlayerPrefs.SetString(key, value); }
+}
