@@ -166,8 +166,7 @@ public class LevelMaster : MonoBehaviour {
     {
         if (myAudio.isPlaying) myAudio.Stop();
         myAudio.PlayOneShot(clickButtonSFX);
-        // No bounds check here; it relies on the arrows only being usable within the existing
-        // rows.
+        // No bounds check here; ShowArrow hides Next on the last row and Previous on the first.
         currentRow += 1;
         ShowArrow();
     }
@@ -186,6 +185,8 @@ public class LevelMaster : MonoBehaviour {
     /// </summary>
     public void ShowArrow()
     {
+        previousArrow.SetActive(currentRow > 1);
+        nextArrow.SetActive(currentRow < rows.childCount);
         for (int i = 0; i < rows.childCount; i++)
         {
             Transform buttonContainer = rows.GetChild(i);
