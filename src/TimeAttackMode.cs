@@ -50,6 +50,8 @@ public class TimeAttackMode : MonoBehaviour
 		minutes = VariableHider.SetVariable(0);
 		seconds = VariableHider.SetVariable(1);
 		totalMoves = VariableHider.SetVariable(0);
+		// Play starts at once in time attack, so the clock runs from the first frame.
+		runAttackTimer = true;
 	}
 	
 	public static void HardReset() {
