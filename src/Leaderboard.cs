@@ -25,8 +25,7 @@ public class Leaderboard : MonoBehaviour
     //GUI
     public UILabel playerRankLabel;
     /// <summary>
-    /// One less than this many rows get a name and score, since the fill loop stops at index
-    /// maxPlayers - 1; with 5, rows 1 to 4 fill.
+    /// This many rows get a name and score; with 5, rows 1 to 5 fill.
     /// </summary>
     public int maxPlayers = 5;
     public Transform[] ranks = new Transform[5];
@@ -222,15 +221,14 @@ public class Leaderboard : MonoBehaviour
         {
             if (playerName == string.Empty) break;
 
-            // Indexes ranks by the score position, so this needs ranks to have at least as many
-            // entries as the list has scores.
-            var sprite = instance.ranks[i].FindChild("RankSprite").GetComponent<UISprite>();
+            // Only scores with a row get a colour; the rank label counts every score.
+            var sprite = i < instance.ranks.Length ? instance.ranks[i].FindChild("RankSprite").GetComponent<UISprite>() : null;
             if (scoreCatagory[i].userName == playerName)
             {
                 instance.playerRankLabel.text = "Your rank is " + (i+1) + "/" + scoreCatagory.Length;
-                sprite.color = Color.red;
+                if (sprite) sprite.color = Color.red;
             }
-            else
+            else if (sprite)
             {
                 sprite.color = Color.black;
             }
@@ -238,7 +236,7 @@ public class Leaderboard : MonoBehaviour
 
         for (int i = 0; i < scoreCatagory.Length; i++)
         {
-            if (i == maxPlayers - 1) break;
+            if (i == maxPlayers) break;
 
             var rankName = instance.ranks[i].FindChild("RankNameLabel").GetComponent<UILabel>();
             var rankScore = instance.ranks[i].FindChild("RankScoreLabel").GetComponent<UILabel>();
