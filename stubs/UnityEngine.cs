@@ -49,7 +49,7 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public bool activeSelf { get; private set; } = true;
 
-		public bool activeInHierarchy {
+		internal bool activeInHierarchy {
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
 
