@@ -19,11 +19,9 @@ public class UIWidget : MonoBehaviour
 	public class AnchorPoint
 	{
 		public float relative;
-		public float absolute;
 
 		public void Set(float relative, float absolute) {
 			this.relative = relative;
-			this.absolute = absolute;
 		}
 	}
 }

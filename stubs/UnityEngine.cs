@@ -24,8 +24,7 @@ namespace UnityEngine
 		}
 
 		public static void DontDestroyOnLoad(Object target) {
-			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			go.kept = true;
+			((GameObject)target).kept = true;
 		}
 
 		public static implicit operator bool(Object obj) {

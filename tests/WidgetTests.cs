@@ -73,6 +73,7 @@ public class WidgetTests : SceneTest
 	private Receiver receiver;
 
 	private void Button() {
+		StartScreen.hasJustStarted = false;
 		button = Make<UISprite>("Button");
 		button.gameObject.AddComponent<BoxCollider>();
 		hover = button.gameObject.AddComponent<UIHover>();
@@ -91,7 +92,6 @@ public class WidgetTests : SceneTest
 
 	[Fact]
 	public void HoveringTweensInSendsTheMessageAndPlaysTheSoundThenTweensBack() {
-		StartScreen.hasJustStarted = false;
 		Button();
 		Point(button);
 		Engine.Run(0.3f);
@@ -108,8 +108,8 @@ public class WidgetTests : SceneTest
 
 	[Fact]
 	public void NothingChangesWhileTheOpeningLogosPlay() {
-		StartScreen.hasJustStarted = true;
 		Button();
+		StartScreen.hasJustStarted = true;
 		Point(button);
 		Engine.Run(0.3f);
 		Assert.Equal(Color.white, button.color);
@@ -118,7 +118,6 @@ public class WidgetTests : SceneTest
 
 	[Fact]
 	public void AHoverSoundUnderAThirdOfASecondOldIsNotRestarted() {
-		StartScreen.hasJustStarted = false;
 		Button();
 		hover.audioTarget.clip = hover.hoverSFX;
 		hover.audioTarget.Play();
@@ -136,7 +135,6 @@ public class WidgetTests : SceneTest
 
 	[Fact]
 	public void ReleasingOrDisablingGoesBackToNormal() {
-		StartScreen.hasJustStarted = false;
 		Button();
 		Point(button);
 		Engine.Run(0.3f);
