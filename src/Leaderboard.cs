@@ -113,6 +113,8 @@ public class Leaderboard : MonoBehaviour
     {
         App42API.Initialize(apiKey, secretKey);
         leaderboardService = App42API.BuildScoreBoardService();
+        // Each submit counts its two saves from zero, even when a save of the last one failed.
+        saveCounter = 0;
     }
 	/// <summary>
 	/// A failed save loads the Leaderboard scene at once, without waiting for the second save.

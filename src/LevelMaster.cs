@@ -51,8 +51,8 @@ public class LevelMaster : MonoBehaviour {
             musicAudio.Play();
         }
 
-        // Only the first row's buttons are styled here; the other rows keep their scene setup.
-        for (int i = 0; i < 1; i++)
+        // Every row's buttons are styled from the saved unlock state and progress.
+        for (int i = 0; i < rows.childCount; i++)
         {
             Transform buttonContainer = rows.GetChild(i);
             for (int j = 0; j < buttonContainer.childCount; j++)

@@ -57,7 +57,7 @@ public class SpriteAdjuster : MonoBehaviour
 			transform.localPosition = new Vector3 (mySprite.width, mySprite.width * 0.65f, transform.localPosition.z);
 			break;
 		case "NextPlayerSprite":
-			transform.localPosition = new Vector3 (transform.localPosition.x - (mySprite.width * 0.35f), mySprite.width * 0.35f, transform.localPosition.z);
+			transform.localPosition = new Vector3 ((useTransform ? -mySprite.width : 0) - (mySprite.width * 0.35f), mySprite.width * 0.35f, transform.localPosition.z);
 			break;
 		}
 	}

@@ -93,6 +93,7 @@ public class LevelMasterTests : SceneTest
 
 	[Fact]
 	public void ArrowsPageThroughRowsAndHideAtTheEnds() {
+		Unlock("Level 6", 30);
 		LevelSelection();
 		Engine.Frame(frame);
 		Assert.False(master.previousArrow.activeSelf);
@@ -103,6 +104,8 @@ public class LevelMasterTests : SceneTest
 		Assert.True(master.previousArrow.activeSelf);
 		Assert.False(master.nextArrow.activeSelf);
 		Assert.True(Part<UISprite>("Level 6", "Background").enabled);
+		Assert.True(Part<BoxCollider>("Level 6", "Background").enabled);
+		Assert.Equal("30 %", Part<UILabel>("Level 6", "ProgressBarPercentage").text);
 		Assert.False(Part<UISprite>("Level 1", "Background").enabled);
 		Assert.False(Part<BoxCollider>("Level 1", "Background").enabled);
 		Assert.False(Part<UIHover>("Level 1", "Background").enabled);

@@ -36,6 +36,7 @@ public class WidgetTests : SceneTest
 		Transform arrow = Make<UISprite>(name).transform;
 		arrow.gameObject.AddComponent<SpriteAdjuster>();
 		Engine.Frame(frame);
+		UICamera.onScreenResize();
 		Assert.Equal(x, arrow.localPosition.x, 3);
 		Assert.Equal(y, arrow.localPosition.y, 3);
 	}
