@@ -71,8 +71,7 @@ public class LevelMaster : MonoBehaviour {
                 string scorePrefs = child.name + " Percentage";
                 string statePrefs = child.name + " State";
                 int state = EncryptedPlayerPrefs.HasKey(statePrefs) ? EncryptedPlayerPrefs.GetInt(statePrefs, 0) : 0;
-                float percentage = 0;
-                if (EncryptedPlayerPrefs.HasKey(scorePrefs)) percentage = EncryptedPlayerPrefs.HasKey(scorePrefs) ? EncryptedPlayerPrefs.GetFloat(scorePrefs, 0) : 0;
+                float percentage = EncryptedPlayerPrefs.HasKey(scorePrefs) ? EncryptedPlayerPrefs.GetFloat(scorePrefs, 0) : 0;
 
                 if (state == 1)
                 {
